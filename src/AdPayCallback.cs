@@ -19,6 +19,14 @@ public class AdPayCallback : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 	}
 	
+	// The pay side's answer: "1" is paid, any other answer is not.
+	public void handleResult(string result){
+		Debug.Log("+++AdPayCallback handleResult: " + result);
+		if(callback != null){
+			callback(result == "1");
+		}
+	}
+	
 	public void SetCallback(Action<bool> action)
 	{
 		callback = action;
