@@ -186,7 +186,7 @@ namespace UnityEngine {
 			messages.Add(new[] { objectName, methodName, message });
 		}
 
-		public static void Frame() {
+		private static void Frame() {
 			frames++;
 			string[][] due = messages.ToArray();
 			messages.Clear();
