@@ -8,12 +8,12 @@ using System;
 public class Evledex4Unity {
 	
 	private static Evledex4Unity mInstance;
-	private readonly string AdndroidAdPackageName = "doct.aunt.FruLab";
+	private readonly string AndroidAdClassName = "doct.aunt.FruLab";
 	private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 	private readonly string AndroidPayClassName = "doct.aunt.DriLab";
 	private AndroidJavaClass mAndroidAdClass;
 	private AndroidJavaClass mAndroidPayClass;
-	private AndroidJavaObject mAdnroidGameObj;
+	private AndroidJavaObject mAndroidGameObj;
 	private AndroidJavaObject mActivity;
 	private AndroidJavaObject mWindow;
 	
@@ -45,7 +45,7 @@ public class Evledex4Unity {
 	private void Init(){
 
 		if(mAndroidAdClass == null){
-			mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
 		}
 		if(mAndroidPayClass == null){
 			mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
