@@ -69,12 +69,12 @@ public class Evledex4Unity {
 		}
 
 		
-		GameObject ldVedioCallBack = new GameObject ();
-		ldVedioCallBack.name = "AdVedioCallBack";
+		GameObject videoCallBack = new GameObject ();
+		videoCallBack.name = "AdVedioCallBack";
 		// The handle name is sent before the component is added; Java targets the GameObject by
 		// name, so the name must stay "AdVedioCallBack".
-		SetHandleName(ldVedioCallBack.name);
-		ldVedioCallBack.AddComponent<AdVedioCallBack>();
+		SetHandleName(videoCallBack.name);
+		videoCallBack.AddComponent<AdVedioCallBack>();
 		
 		
 		GameObject payCallback = new GameObject ();
