@@ -234,10 +234,9 @@ public class Evledex4Unity {
 
 	public long getFakeServerTime()
 	{
-		// Seconds since 1970 measured from local time, not UTC; one tick is 100 ns, so dividing by
-		// 10,000,000 gives seconds.
-		System.DateTime utcTime = new DateTime (1970, 1, 1);
-		return (DateTime.Now.Ticks - utcTime.Ticks) / 10000000;
+		// Seconds since 1970 measured from local time, not UTC.
+		DateTime epoch = new DateTime (1970, 1, 1);
+		return (DateTime.Now.Ticks - epoch.Ticks) / TimeSpan.TicksPerSecond;
 	}
 	
 	
