@@ -320,8 +320,7 @@ public class Evledex4Unity {
 		plusLog("showMissionSelectIcon");
 		// Random.Range with int arguments returns 0 to 5, so the icon shows on about half of calls
 		// (0, 1, 2).
-		float temp = UnityEngine.Random.Range (0, 6);
-		if (temp < 3) {
+		if (UnityEngine.Random.Range (0, 6) < 3) {
 			ShowVideoIcon ("p22", "22", 50, 50, 799, 567, false);
 		}
 	}
